@@ -1,0 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+public class BossAttackDetect : MonoBehaviour
+{
+    public Health healthScript;
+    public bool invincible;
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        Debug.Log(collision.gameObject.tag);
+        if (collision.gameObject.CompareTag("Boss") && !invincible)
+        {
+            StartCoroutine(IFrames(invincible, 1.5f));
+
+            // 3 damage goes to healths[3], the boss value, shown on slider 1.
+            TakeDamage(3, 1, 3);
+
+            
+        }
+    }
+
+    /// <summary>
+    /// No floor is applied, so health can drop below zero. Health treats &lt;= 0 as the end.
+    /// </summary>
+    public void TakeDamage(int healthIndex, int sliderIndex, int damagevalue)
+    {
+        healthScript.healths[healthIndex] -= damagevalue;
+        healthScript.SetHealth(healthScript.healths[healthIndex], healthScript.sliders[sliderIndex]);
+    }
+
+    public IEnumerator IFrames(bool i, float time)
+    {
+        i = true;
+
+        yield return new WaitForSeconds(1);
+        i = false;
+    }
+}
