@@ -1,0 +1,29 @@
+/// <summary>
+/// The boss stands while a jump is under way. It neither chases nor wanders, so no attack is picked.
+/// </summary>
+public class IdleState : IState
+{
+    Boss boss;
+
+    public IdleState(Boss boss)
+    {
+        this.boss = boss;
+    }
+
+    public void Enter()
+    {
+        boss.chasing = false;
+        boss.wandering = false;
+    }
+
+    public void Execute()
+    {
+        UnityEngine.Vector2 velocity = boss.rb.velocity;
+        velocity.x = 0;
+        boss.rb.velocity = velocity;
+    }
+
+    public void Exit()
+    {
+    }
+}
