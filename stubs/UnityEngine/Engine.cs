@@ -40,7 +40,7 @@ namespace UnityEngine
             foreach (var a in All<Animator>()) a.Animate();
             foreach (var o in doomed) Kill(o);
             doomed.Clear();
-            if (SceneManager.pending != null) Clear(SceneManager.pending);
+            if (SceneManager.pending != null) Unload(SceneManager.pending);
             steps++;
         }
 
@@ -50,8 +50,14 @@ namespace UnityEngine
             foreach (var m in All<MonoBehaviour>()) Call(m, "OnDrawGizmos");
         }
 
-        /// <summary>Destroys every object, prefabs included, and makes the named scene the active one.</summary>
+        /// <summary>Starts afresh: no objects, prefabs included, the time at 0 and the named scene active.</summary>
         public static void Clear(string scene)
+        {
+            Unload(scene);
+            steps = 0;
+        }
+
+        static void Unload(string scene)
         {
             foreach (var o in objects) o.gone = true;
             objects.Clear();
