@@ -28,7 +28,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase { Started, Performed, Canceled }
+    public enum InputActionPhase { Performed, Canceled }
 
     public class InputAction
     {

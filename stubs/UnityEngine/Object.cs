@@ -168,7 +168,6 @@ namespace UnityEngine
         }
 
         public Vector3 up => Vector3.up;
-        public Vector3 right => Vector3.right;
 
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
     }
