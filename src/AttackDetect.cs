@@ -21,7 +21,7 @@ public class AttackDetect : MonoBehaviour
         Debug.Log(collision.gameObject.tag);
         if(collision.gameObject.CompareTag("Player") && !invincible)
         {
-            StartCoroutine(attackDetectScript.IFrames(invincible, 1));
+            healthScript.StartCoroutine(attackDetectScript.IFrames(value => invincible = value, 1));
             // healths[1] and slider 0 are the player's bar in Health.
             attackDetectScript.TakeDamage(1, 0, damage);
 
@@ -39,7 +39,7 @@ public class AttackDetect : MonoBehaviour
         Debug.Log(collision.gameObject.tag);
         if (collision.gameObject.CompareTag("Player") && !invincible)
         {
-            StartCoroutine(attackDetectScript.IFrames(invincible, 1));
+            healthScript.StartCoroutine(attackDetectScript.IFrames(value => invincible = value, 1));
             attackDetectScript.TakeDamage(1, 0, damage);
         }
     }

@@ -12,7 +12,7 @@ public class BossAttackDetect : MonoBehaviour
         Debug.Log(collision.gameObject.tag);
         if (collision.gameObject.CompareTag("Boss") && !invincible)
         {
-            StartCoroutine(IFrames(invincible, 1.5f));
+            healthScript.StartCoroutine(IFrames(value => invincible = value, 1.5f));
 
             // 3 damage goes to healths[3], the boss value, shown on slider 1.
             TakeDamage(3, 1, 3);
@@ -30,11 +30,11 @@ public class BossAttackDetect : MonoBehaviour
         healthScript.SetHealth(healthScript.healths[healthIndex], healthScript.sliders[sliderIndex]);
     }
 
-    public IEnumerator IFrames(bool i, float time)
+    public IEnumerator IFrames(System.Action<bool> i, float time)
     {
-        i = true;
+        i(true);
 
-        yield return new WaitForSeconds(1);
-        i = false;
+        yield return new WaitForSeconds(time);
+        i(false);
     }
 }

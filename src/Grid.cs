@@ -83,9 +83,9 @@ public class Grid : MonoBehaviour
 
     public Node NodeFromWorldPoint(Vector3 worldPosition)
     {
-        // Positions are read relative to the world origin, not this transform.
-        float percentX = (worldPosition.x + gridWorldSize.x / 2) / gridWorldSize.x;
-        float percentY = (worldPosition.y + gridWorldSize.y / 2) / gridWorldSize.y;
+        // Positions are read relative to this transform, where the nodes are built.
+        float percentX = (worldPosition.x - transform.position.x + gridWorldSize.x / 2) / gridWorldSize.x;
+        float percentY = (worldPosition.y - transform.position.y + gridWorldSize.y / 2) / gridWorldSize.y;
 
         // Points outside the grid clamp to the edge node. Example: width 20, 20 columns, x = 5
         // gives 0.75, and 19 * 0.75 = 14.25 rounds to column 14.

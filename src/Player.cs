@@ -65,10 +65,12 @@ public class Player : MonoBehaviour
         // dashTime cooldown.
         dashForce = 5;
         invincible = true;
+        isDashing = true;
 
         yield return new WaitForSeconds(.1f);
         dashForce = 1;
         invincible = false;
+        isDashing = false;
         dashTimer = dashTime;
     }
 
@@ -127,7 +129,7 @@ public class Player : MonoBehaviour
 
         dashTimer -= 1* Time.deltaTime;
 
-        if (rollInput == true && canDash == true)
+        if (rollInput == true && canDash == true && isDashing == false)
         {
             StartCoroutine(Dash());
         }
@@ -184,6 +186,6 @@ public class Player : MonoBehaviour
 
     public void OnJump(InputAction.CallbackContext ctx)
     {
-        jumpInput = ctx.performed;
+        jumpInput = jumpInput || ctx.performed;
     }
 }

@@ -71,6 +71,8 @@ public class ArenaTests
         Do("wait 0.5");
         Assert.False(player.attackHitbox.activeSelf || player.attacking);
         Do("attack");
+        Assert.Equal(27, health.healths[3]);
+        Do("wait 1.1", "attack");
         Assert.Equal(24, health.healths[3]);
     }
 
@@ -81,6 +83,11 @@ public class ArenaTests
         Do("wait 0.1");
         anims.SwordActive();
         Do("wait 0.3");
+        Assert.Equal(8, health.healths[1]);
+        PlacePlayer(-2);
+        Do("wait 0.02");
+        PlacePlayer(2.5f);
+        Do("wait 0.02");
         Assert.Equal(8, health.healths[1]);
         Object.Instantiate(anims.weapons[5], player.transform.position, Quaternion.identity);
         Do("wait 0.1");
@@ -121,6 +128,10 @@ public class ArenaTests
         PlacePlayer(-15);
         Do("wait 0.1");
         Assert.True(boss.wandering && !boss.chasing);
+        boss.transform.position = new Vector3(18.5f, -3);
+        boss.ran = 1;
+        Do("wait 0.5");
+        Assert.True(boss.transform.position.x < 18);
     }
 
     int ChaseAttacks() => new[] { anims.weapons[0].activeSelf, anims.weapons[1].activeSelf, boss.currentlyJumping }.Count(used => used);
@@ -233,13 +244,15 @@ public class ArenaTests
     {
         PlacePlayer(10, -1);
         boss.transform.position = new Vector3(10, -3);
-        Do("wait 0.1");
         var grid = boss.gridScript;
+        grid.transform.position = new Vector3(2, 1);
+        Do("wait 0.1");
         var path = grid.path;
         var start = grid.NodeFromWorldPoint(boss.transform.position);
         Assert.True(path.Count > 2 && path.All(node => node.walkable));
         Assert.Contains(path[0], grid.GetNeighbours(start));
         Assert.Same(grid.NodeFromWorldPoint(player.transform.position), path[path.Count - 1]);
+        Assert.True(Vector3.Distance(player.transform.position, path[path.Count - 1].worldPosition) < 1);
 
         GameObject.Find("A*").GetComponent<Pathfinding>().target = GameObject.Find("Platform").transform;
         Do("wait 0.1");
