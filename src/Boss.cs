@@ -58,7 +58,8 @@ public class Boss : MonoBehaviour
             bossFacingLeft = false;
         }
 
-        // Beyond x = ±18 a wander direction that points further out is negated to turn the boss back. ran is -1, 0 or 1.
+        // Beyond x = ±18 a wander direction that points further out is negated to turn the boss
+        // back. ran is -1, 0 or 1.
         if(transform.position.x >= 18 && ran > 0 || transform.position.x <= -18 && ran < 0)
         {
             ran = ran * -1;

@@ -30,6 +30,7 @@ public class BossAttackDetect : MonoBehaviour
         healthScript.SetHealth(healthScript.healths[healthIndex], healthScript.sliders[sliderIndex]);
     }
 
+    // Callers run it on Health, which stays active while the hitboxes are turned off.
     public IEnumerator IFrames(System.Action<bool> i, float time)
     {
         i(true);
