@@ -127,7 +127,7 @@ public class Player : MonoBehaviour
             canDash = false;
         }
 
-        dashTimer -= 1* Time.deltaTime;
+        dashTimer -= Time.deltaTime;
 
         if (rollInput == true && canDash == true && isDashing == false)
         {
