@@ -24,18 +24,18 @@ public class BossAttackDetect : MonoBehaviour
     /// <summary>
     /// No floor is applied, so health can drop below zero. Health treats &lt;= 0 as the end.
     /// </summary>
-    public void TakeDamage(int healthIndex, int sliderIndex, int damagevalue)
+    public void TakeDamage(int healthIndex, int sliderIndex, int damageValue)
     {
-        healthScript.healths[healthIndex] -= damagevalue;
+        healthScript.healths[healthIndex] -= damageValue;
         healthScript.SetHealth(healthScript.healths[healthIndex], healthScript.sliders[sliderIndex]);
     }
 
     // Callers run it on Health, which stays active while the hitboxes are turned off.
-    public IEnumerator IFrames(System.Action<bool> i, float time)
+    public IEnumerator IFrames(System.Action<bool> setInvincible, float time)
     {
-        i(true);
+        setInvincible(true);
 
         yield return new WaitForSeconds(time);
-        i(false);
+        setInvincible(false);
     }
 }
