@@ -77,17 +77,17 @@ public class Boss : MonoBehaviour
 
     private void FixedUpdate()
     {
-        LayerMask mask = LayerMask.GetMask("Ground");
-        LayerMask mask2 = LayerMask.GetMask("Unwalkable");
+        LayerMask groundMask = LayerMask.GetMask("Ground");
+        LayerMask unwalkableMask = LayerMask.GetMask("Unwalkable");
         
         // Ground and Unwalkable layers both count as ground within downUnits below the pivot.
-        if (Physics2D.Raycast(transform.position, -transform.up, downUnits, mask))
+        if (Physics2D.Raycast(transform.position, -transform.up, downUnits, groundMask))
         {
             animator.SetBool("isJumping", false);
             isGrounded = true;
         }
 
-        else if (Physics2D.Raycast(transform.position, -transform.up, downUnits, mask2))
+        else if (Physics2D.Raycast(transform.position, -transform.up, downUnits, unwalkableMask))
         {
             animator.SetBool("isJumping", false);
             isGrounded = true;

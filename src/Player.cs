@@ -76,14 +76,14 @@ public class Player : MonoBehaviour
 
     private void FixedUpdate()
     {
-        LayerMask mask = LayerMask.GetMask("Ground");
-        LayerMask mask2 = LayerMask.GetMask("Unwalkable");
-        if (Physics2D.Raycast(transform.position, -transform.up, downUnits, mask))
+        LayerMask groundMask = LayerMask.GetMask("Ground");
+        LayerMask unwalkableMask = LayerMask.GetMask("Unwalkable");
+        if (Physics2D.Raycast(transform.position, -transform.up, downUnits, groundMask))
         {
             isGrounded = true;
         }
 
-        else if (Physics2D.Raycast(transform.position, -transform.up, downUnits, mask2))
+        else if (Physics2D.Raycast(transform.position, -transform.up, downUnits, unwalkableMask))
         {
             isGrounded = true;
         }
