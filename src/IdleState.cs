@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The boss stands while a jump is under way. It neither chases nor wanders, so no attack is picked.
 /// </summary>
@@ -18,7 +20,7 @@ public class IdleState : IState
 
     public void Execute()
     {
-        UnityEngine.Vector2 velocity = boss.rb.velocity;
+        Vector2 velocity = boss.rb.velocity;
         velocity.x = 0;
         boss.rb.velocity = velocity;
     }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The boss walks in the direction that Boss.ChooseDirection last picked: left, right or standing.
 /// </summary>
@@ -23,7 +25,7 @@ public class WanderState : IState
             boss.StartCoroutine(boss.ChooseDirection(boss.time));
         }
 
-        UnityEngine.Vector2 velocity = boss.rb.velocity;
+        Vector2 velocity = boss.rb.velocity;
         velocity.x = boss.ran * boss.speed;
         boss.rb.velocity = velocity;
     }
